@@ -3,6 +3,7 @@ using UnityEngine;
 public enum MoveRoute
 {
     StraightLine,
+    Waypoints,
 }
 
 public enum BulletPattern
