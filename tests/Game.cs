@@ -31,3 +31,40 @@ static class Game
 
     public static int Count(string name) => Engine.Live().Count(g => g.name == name);
 }
+
+// The game scene with only the enemy of this variation left in its wave.
+static class Wave
+{
+    public static EnemyVariation Only(System.Func<EnemyVariation, bool> which)
+    {
+        Game.Start("GameEasyScene");
+        var wave = Game.Find<EnemySpawner>().enemyVariations;
+        EnemyVariation variation = wave.First(which);
+        wave.RemoveAll(v => v != variation);
+        return variation;
+    }
+
+    public static EnemyController Enemy(EnemyVariation variation) =>
+        Engine.Live().Select(g => g.GetComponent<EnemyController>()).FirstOrDefault(e => e != null && e.currentVariation == variation);
+
+    public static System.Collections.Generic.List<GameObject> All(string name) => Engine.Live().Where(g => g.name == name).ToList();
+
+    // Runs frames until objects of that name are made; returns the new ones.
+    public static System.Collections.Generic.List<GameObject> Next(string name, System.Collections.Generic.ICollection<GameObject> seen)
+    {
+        for (int i = 0; i < 1200; i++)
+        {
+            Engine.Frame();
+            var made = All(name).Where(g => !seen.Contains(g)).ToList();
+            if (made.Count > 0)
+            {
+                made.ForEach(seen.Add);
+                return made;
+            }
+        }
+        return new System.Collections.Generic.List<GameObject>();
+    }
+
+    // Direction in degrees from one point to another.
+    public static float Angle(Vector3 from, Vector3 to) => (System.MathF.Atan2(to.y - from.y, to.x - from.x) * 180f / System.MathF.PI + 360f) % 360f;
+}

@@ -1,4 +1,5 @@
 // The scenes that Unity's scene files would hold, built in code by the engine stand-in's host.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -68,8 +69,77 @@ public static class Scenes
         };
     }
 
+    static Vector3 At(float x, float y) => new Vector3(x, y, 0f);
+
+    static Waypoint Stop(float x, float y, float moveDuration, float stopDuration) =>
+        new Waypoint { position = At(x, y), moveDuration = moveDuration, stopDuration = stopDuration };
+
     static void Game()
     {
-        Make<Camera>("Main Camera");
+        Make<Camera>("Main Camera").orthographicSize = 5f;
+
+        var player = Make<Player>("Player");
+        player.tag = "Player";
+        player.transform.position = At(0f, -3f);
+        player.gameObject.AddComponent<Rigidbody2D>();
+        player.gameObject.AddComponent<CircleCollider2D>().radius = 0.2f;
+        player.playerVisual = new GameObject("PlayerVisual");
+        player.playerVisual.AddComponent<SpriteRenderer>();
+        player.playerVisual.transform.parent = player.transform;
+        var bullet = Make<PlayerBullet>("PlayerBullet");
+        bullet.gameObject.AddComponent<Rigidbody2D>();
+        bullet.gameObject.AddComponent<CircleCollider2D>().radius = 0.1f;
+        player.playerBulletPrefab = Engine.Prefab(bullet.gameObject);
+
+        Make<UIManager>("UIManager").hpText = Label("HP", "");
+
+        var enemy = Make<EnemyController>("Enemy");
+        enemy.tag = "Enemy";
+        enemy.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+        var enemyBullet = Make<EnemyBulletController>("EnemyBullet");
+        enemyBullet.tag = "EnemyBullet";
+        enemyBullet.gameObject.AddComponent<CircleCollider2D>().radius = 0.1f;
+        var laser = Make<BoxCollider2D>("Laser");
+        laser.tag = "LaserBeam";
+        laser.size = new Vector2(20f, 0.3f);
+        laser.offset = new Vector2(10f, 0f);
+        GameObject enemyPrefab = Engine.Prefab(enemy.gameObject), bulletPrefab = Engine.Prefab(enemyBullet.gameObject);
+        GameObject laserPrefab = Engine.Prefab(laser.gameObject);
+
+        EnemyVariation Wave(BulletPattern pattern, float spawnTiming, float x, int wayCount, params Waypoint[] waypoints) => new EnemyVariation
+        {
+            enemyPrefab = enemyPrefab,
+            enemyBulletPrefab = bulletPrefab,
+            laserBeamPrefab = laserPrefab,
+            bulletPattern = pattern,
+            moveRoute = MoveRoute.Waypoints,
+            spawnTiming = spawnTiming,
+            spawnPosition = At(x, 6f),
+            waypoints = waypoints,
+            moveDestination = At(x < 0f ? -10f : 10f, 2f),
+            moveDuration = 1f,
+            disappearTime = 1f,
+            burstWaitTime = 1.5f,
+            duration = 3f,
+            bulletSpeed = 3f,
+            hp = 5,
+            spiralNumDirections = 8,
+            spiralAngleStep = 10f,
+            spiralBurstInterval = 0.3f,
+            burstCount = 2,
+            burstInterval = 0.2f,
+            burstCooldown = 0.5f,
+            wayCount = wayCount,
+            waySpreadAngle = 40f,
+            laserBeamDuration = 1f,
+        };
+        Make<EnemySpawner>("EnemySpawner").enemyVariations = new List<EnemyVariation>
+        {
+            Wave(BulletPattern.Spiral, 2f, -4f, 1, Stop(-4f, 3f, 1f, 4f)),
+            Wave(BulletPattern.Homing, 6f, 4f, 1, Stop(4f, 3f, 1f, 3f)),
+            Wave(BulletPattern.Homing, 10f, 0f, 3, Stop(0f, 3f, 1f, 0.5f), Stop(2f, 2f, 1f, 2f)),
+            Wave(BulletPattern.Straight, 15f, -6f, 1, Stop(-6f, 3f, 1f, 4f)),
+            Wave(BulletPattern.NoShooting, 20f, 6f, 1, Stop(6f, 2f, 1f, 1f)),
+        };
     }
 }

@@ -228,6 +228,7 @@ public class EnemyController : MonoBehaviour
         if (laserBeamTimer <= 0)
         {
             isShootingLaser = false;
+            Destroy(laserBeamInstance);
             Debug.Log("delete");
         }
     }
@@ -242,7 +243,7 @@ public class EnemyController : MonoBehaviour
 
         // レーザービームの発射
         Vector3 directionToPlayer = (playerPreviousPosition - transform.position).normalized;
-        GameObject laserBeamInstance = Instantiate(variation.laserBeamPrefab, transform.position, Quaternion.identity);
+        laserBeamInstance = Instantiate(variation.laserBeamPrefab, transform.position, Quaternion.identity);
         laserBeamInstance.transform.right = directionToPlayer;
 
         // レーザービームタイマーの設定
