@@ -34,11 +34,14 @@ while (!quit && (line = Console.ReadLine()) != null)
 static string Screen()
 {
     AudioSource bgm = UnityEngine.Object.FindObjectOfType<AudioSource>();
-    var lines = Engine.Live().SelectMany(g => g.GetComponent<Text>() is Text t ? new[] { $"{g.name}: \"{t.text}\" {ColourName(t.color)}" } : new string[0])
+    var lines = Engine.Live().Where(g => g.name != "ChatText")
+        .SelectMany(g => g.GetComponent<Text>() is Text t ? new[] { $"{g.name}: \"{t.text}\" {ColourName(t.color)}" } : new string[0])
         .Prepend($"== {Engine.scene} (BGM {(bgm != null && bgm.isPlaying ? "playing" : "stopped")})").ToList();
     if (UnityEngine.Object.FindObjectOfType<Player>() is Player player)
     {
         lines.Add($"Player {player.transform.position} lives {player.lives}");
+        lines.AddRange(Engine.Live().Where(g => g.name == "ChatMessage(Clone)").OrderByDescending(g => g.GetComponent<RectTransform>().anchoredPosition.y)
+            .Select(g => "Chat: " + g.GetComponentInChildren<Text>().text));
         lines.Add("Objects: " + string.Join(", ", Engine.Live().Where(g => g.transform.parent == null).GroupBy(g => g.name).Select(g => $"{g.Key} {g.Count()}")));
     }
     return string.Join("\n", lines);

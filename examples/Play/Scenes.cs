@@ -1,5 +1,6 @@
 // The scenes that Unity's scene files would hold, built in code by the engine stand-in's host.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -140,6 +141,45 @@ public static class Scenes
             Wave(BulletPattern.Homing, 10f, 0f, 3, Stop(0f, 3f, 1f, 0.5f), Stop(2f, 2f, 1f, 2f)),
             Wave(BulletPattern.Straight, 15f, -6f, 1, Stop(-6f, 3f, 1f, 4f)),
             Wave(BulletPattern.NoShooting, 20f, 6f, 1, Stop(6f, 2f, 1f, 1f)),
+        };
+
+        var notice = new GameObject("NoticeLine");
+        notice.AddComponent<SpriteRenderer>();
+        var bossLaser = Make<BoxCollider2D>("BossLaser");
+        bossLaser.tag = "LaserBeam";
+        bossLaser.size = new Vector2(0.6f, 20f);
+        GameObject noticePrefab = Engine.Prefab(notice), bossLaserPrefab = Engine.Prefab(bossLaser.gameObject);
+        var boss = Make<BossController>("Boss");
+        boss.bossVariations = new[] { 30f, 40f, 50f }.Select(time => new BossController.BossVariation
+        {
+            NoticeLinePrefab = noticePrefab,
+            laserBeamPrefab = bossLaserPrefab,
+            laserBeamDuration = 1f,
+            noticeTime = time,
+            startTime = time + 2f,
+        }).ToArray();
+        var spawner = Make<BossSpawner>("BossSpawner");
+        spawner.bossPrefab = Engine.Prefab(boss.gameObject);
+        spawner.spawnDelay = 25f;
+        spawner.spawnPosition = At(0f, 4f);
+
+        var message = new GameObject("ChatMessage");
+        message.AddComponent<RectTransform>().sizeDelta = new Vector2(0f, 30f);
+        Label("ChatText", "", message.transform);
+        var chat = Make<ChatSystem>("Chat");
+        chat.chatMessagePrefab = Engine.Prefab(message);
+        chat.chatMessagesParent = new GameObject("ChatPanel").AddComponent<RectTransform>();
+        chat.chatMessageManager = chat.gameObject.AddComponent<ChatMessageManager>();
+        chat.chatMessageManager.chatSystem = chat;
+        chat.chatMessageManager.chatMessages = new List<ChatMessageData>
+        {
+            new ChatMessageData("launch", "Pilot", "Launching. Stay sharp.", 1f),
+            new ChatMessageData("fighters", "HQ", "Enemy fighters ahead.", 3f),
+            new ChatMessageData("spiral", "HQ", "Mind the spiral fire.", 8f),
+            new ChatMessageData("laser", "Pilot", "Laser incoming!", 15f),
+            new ChatMessageData("boss", "HQ", "The boss is here.", 26f),
+            new ChatMessageData("lines", "HQ", "Dodge the marked lines!", 31f),
+            new ChatMessageData("end", "Pilot", "Almost through.", 50f),
         };
     }
 }
