@@ -22,7 +22,7 @@ public class BossChatTests
         }
     }
 
-    static List<string> Chat() => Wave.All("ChatMessage(Clone)").OrderByDescending(g => g.GetComponent<RectTransform>().anchoredPosition.y)
+    static List<string> Chat() => Game.All("ChatMessage(Clone)").OrderByDescending(g => g.GetComponent<RectTransform>().anchoredPosition.y)
         .Select(g => g.GetComponentInChildren<Text>().text).ToList();
 
     [Fact]
@@ -31,26 +31,26 @@ public class BossChatTests
         StartCalm();
         var spawner = Game.Find<BossSpawner>();
         RunTo(spawner.spawnDelay - 0.05f);
-        Assert.Empty(Wave.All("Boss(Clone)"));
+        Assert.Empty(Game.All("Boss(Clone)"));
         RunTo(spawner.spawnDelay + 0.05f);
-        Assert.Equal(spawner.spawnPosition, Wave.All("Boss(Clone)").Single().transform.position);
+        Assert.Equal(spawner.spawnPosition, Game.All("Boss(Clone)").Single().transform.position);
         Player player = Game.Find<Player>();
         foreach (BossController.BossVariation pattern in Game.Find<BossController>().bossVariations)
         {
             Game.Run(0.3f, KeyCode.RightArrow);
             RunTo(pattern.noticeTime - 0.05f);
-            Assert.Empty(Wave.All("NoticeLine(Clone)"));
+            Assert.Empty(Game.All("NoticeLine(Clone)"));
             RunTo(pattern.noticeTime + 0.05f);
             Vector3 target = player.transform.position;
-            Assert.Equal(target, Wave.All("NoticeLine(Clone)").Single().transform.position);
+            Assert.Equal(target, Game.All("NoticeLine(Clone)").Single().transform.position);
             RunTo(pattern.startTime - 0.05f);
-            Assert.Empty(Wave.All("BossLaser(Clone)"));
+            Assert.Empty(Game.All("BossLaser(Clone)"));
             RunTo(pattern.startTime + 0.05f);
-            Assert.Empty(Wave.All("NoticeLine(Clone)"));
-            Assert.Equal(target, Wave.All("BossLaser(Clone)").Single().transform.position);
+            Assert.Empty(Game.All("NoticeLine(Clone)"));
+            Assert.Equal(target, Game.All("BossLaser(Clone)").Single().transform.position);
             Assert.Equal(1, player.lives);
             RunTo(pattern.startTime + pattern.laserBeamDuration + 0.05f);
-            Assert.Empty(Wave.All("BossLaser(Clone)"));
+            Assert.Empty(Game.All("BossLaser(Clone)"));
         }
     }
 
@@ -67,12 +67,12 @@ public class BossChatTests
         Assert.Equal(patterns.Skip(1).Append(null), boss.bossVariations);
         boss.ResetBossPattern();
         RunTo(patterns[0].startTime + 0.05f);
-        Assert.Empty(Wave.All("NoticeLine(Clone)").Concat(Wave.All("BossLaser(Clone)")));
+        Assert.Empty(Game.All("NoticeLine(Clone)").Concat(Game.All("BossLaser(Clone)")));
         RunTo(patterns[1].startTime + 0.05f);
-        Assert.Single(Wave.All("BossLaser(Clone)"));
+        Assert.Single(Game.All("BossLaser(Clone)"));
         boss.DestroyAllLaserBeams();
         Engine.Frame();
-        Assert.Empty(Wave.All("BossLaser(Clone)"));
+        Assert.Empty(Game.All("BossLaser(Clone)"));
     }
 
     [Fact]
@@ -90,7 +90,7 @@ public class BossChatTests
             Assert.Equal(shown.TakeLast(chat.maxVisibleMessages), Chat());
         }
         Assert.True(shown.Count > chat.maxVisibleMessages);
-        var heights = Wave.All("ChatMessage(Clone)").Select(g => g.GetComponent<RectTransform>().anchoredPosition.y).OrderBy(y => y);
+        var heights = Game.All("ChatMessage(Clone)").Select(g => g.GetComponent<RectTransform>().anchoredPosition.y).OrderBy(y => y);
         float step = chat.chatMessagePrefab.GetComponent<RectTransform>().rect.height + chat.messageSpacing;
         Assert.Equal(Enumerable.Range(0, chat.maxVisibleMessages).Select(i => i * step), heights);
     }

@@ -100,7 +100,7 @@ public class EnemyTests
         EnemyVariation straight = Wave.Only(v => v.bulletPattern == BulletPattern.Straight);
         Player player = Game.Find<Player>();
         Game.Run(straight.spawnTiming + straight.burstWaitTime);
-        Assert.Empty(Wave.All("Laser(Clone)"));
+        Assert.Empty(Game.All("Laser(Clone)"));
         GameObject laser = Wave.Next("Laser(Clone)", new HashSet<GameObject>()).Single();
         Vector3 origin = Wave.Enemy(straight).transform.position;
         Assert.Equal(origin, laser.transform.position);

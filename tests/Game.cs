@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -29,7 +30,7 @@ static class Game
 
     public static T Find<T>() where T : class => Object.FindObjectOfType<T>();
 
-    public static int Count(string name) => Engine.Live().Count(g => g.name == name);
+    public static List<GameObject> All(string name) => Engine.Live().Where(g => g.name == name).ToList();
 }
 
 // The game scene with only the enemy of this variation left in its wave.
@@ -47,22 +48,20 @@ static class Wave
     public static EnemyController Enemy(EnemyVariation variation) =>
         Engine.Live().Select(g => g.GetComponent<EnemyController>()).FirstOrDefault(e => e != null && e.currentVariation == variation);
 
-    public static System.Collections.Generic.List<GameObject> All(string name) => Engine.Live().Where(g => g.name == name).ToList();
-
     // Runs frames until objects of that name are made; returns the new ones.
-    public static System.Collections.Generic.List<GameObject> Next(string name, System.Collections.Generic.ICollection<GameObject> seen)
+    public static List<GameObject> Next(string name, ICollection<GameObject> seen)
     {
         for (int i = 0; i < 1200; i++)
         {
             Engine.Frame();
-            var made = All(name).Where(g => !seen.Contains(g)).ToList();
+            var made = Game.All(name).Where(g => !seen.Contains(g)).ToList();
             if (made.Count > 0)
             {
                 made.ForEach(seen.Add);
                 return made;
             }
         }
-        return new System.Collections.Generic.List<GameObject>();
+        return new List<GameObject>();
     }
 
     // Direction in degrees from one point to another.

@@ -87,11 +87,11 @@ public class MenuTests
         Game.Press(KeyCode.DownArrow);
         Game.Press(KeyCode.Z);
         Game.Press(KeyCode.X);
-        Assert.Equal(1, Game.Count("AudioManager"));
+        Assert.Equal(1, Game.All("AudioManager").Count);
         Assert.False(Game.Find<AudioSource>().isPlaying);
         Game.Press(KeyCode.Z);
         Game.Press(KeyCode.Z);
-        Assert.Equal(1, Game.Count("AudioManager"));
+        Assert.Equal(1, Game.All("AudioManager").Count);
         Assert.True(Game.Find<AudioSource>().isPlaying);
         Assert.Same(AudioManager.instance.bgmClip, Game.Find<AudioSource>().clip);
     }

@@ -27,7 +27,7 @@ public class PlayerTests
         Player ship = Ship();
         Game.Run(0.2f);
         Engine.Frame(KeyCode.Z);
-        var pair = Wave.All("PlayerBullet(Clone)");
+        var pair = Game.All("PlayerBullet(Clone)");
         Assert.Equal(2, pair.Count);
         Assert.Equal(-ship.bulletOffset, pair[0].transform.position.x, 3);
         Assert.Equal(ship.bulletOffset, pair[1].transform.position.x, 3);
@@ -37,7 +37,7 @@ public class PlayerTests
         Assert.True(pair[0] == null && pair[1] == null);
 
         Game.Run(ship.shootInterval * 5f - 0.05f, KeyCode.Z);
-        Assert.Equal(10, Wave.All("PlayerBullet(Clone)").Count);
+        Assert.Equal(10, Game.All("PlayerBullet(Clone)").Count);
     }
 
     [Fact]
@@ -51,7 +51,7 @@ public class PlayerTests
         {
             Engine.Frame(KeyCode.Z);
             Game.Run(0.7f);
-            Assert.Single(Wave.All("PlayerBullet(Clone)"));
+            Assert.Single(Game.All("PlayerBullet(Clone)"));
             Assert.Equal(shot < spiral.hp, enemy != null);
         }
     }
