@@ -35,6 +35,8 @@ namespace UnityEngine
         // The live objects: in the scene, not destroyed, active.
         public static IEnumerable<GameObject> Live() => objects.Where(g => g.activeInHierarchy);
 
+        internal static IEnumerable<T> Live<T>() => Live().SelectMany(g => g.components).OfType<T>();
+
         // Takes an object and its children out of the scene: it is only copied.
         public static GameObject Prefab(GameObject root)
         {
@@ -70,7 +72,7 @@ namespace UnityEngine
             deltaTime = timeScale / 60f;
             time += deltaTime;
             Physics();
-            List<MonoBehaviour> behaviours = Behaviours();
+            List<MonoBehaviour> behaviours = Live<MonoBehaviour>().ToList();
             StartNew(behaviours);
             foreach (MonoBehaviour b in behaviours.Where(Alive))
             {
@@ -93,8 +95,6 @@ namespace UnityEngine
                 Load(pendingScene);
             }
         }
-
-        private static List<MonoBehaviour> Behaviours() => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
         private static void StartNew(List<MonoBehaviour> behaviours)
         {
@@ -122,7 +122,7 @@ namespace UnityEngine
             building = false;
             objects.ToList().ForEach(Wake);
             SceneManager.sceneLoaded?.Invoke(new Scene { name = sceneName }, LoadSceneMode.Single);
-            StartNew(Behaviours());
+            StartNew(Live<MonoBehaviour>().ToList());
         }
 
         // Awake for each behaviour of a live object that has not had it.
@@ -246,11 +246,11 @@ namespace UnityEngine
         // Rigidbodies move; OnTriggerEnter2D goes to both sides of each pair of colliders that starts to overlap.
         private static void Physics()
         {
-            foreach (Rigidbody2D body in Live().SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Live<Rigidbody2D>().ToList())
             {
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
             }
-            List<Collider2D> colliders = Live().SelectMany(g => g.components.OfType<Collider2D>()).ToList();
+            List<Collider2D> colliders = Live<Collider2D>().ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {

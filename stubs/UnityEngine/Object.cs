@@ -39,7 +39,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy((GameObject)obj, t);
 
-        public static T FindObjectOfType<T>() where T : class => Engine.Live().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : class => Engine.Live<T>().FirstOrDefault();
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
     }
