@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class ChatMessageData : ScriptableObject
+public class ChatMessageData
 {
     public string messageName;
     public string speaker;

@@ -35,6 +35,7 @@ public class BossChatTests
         RunTo(spawner.spawnDelay + 0.05f);
         Assert.Equal(spawner.spawnPosition, Game.All("Boss(Clone)").Single().transform.position);
         Player player = Game.Find<Player>();
+        int lives = player.lives = 4; // each laser costs one, and one is left
         foreach (BossController.BossVariation pattern in Game.Find<BossController>().bossVariations)
         {
             Game.Run(0.3f, KeyCode.RightArrow);
@@ -48,7 +49,7 @@ public class BossChatTests
             RunTo(pattern.startTime + 0.05f);
             Assert.Empty(Game.All("NoticeLine(Clone)"));
             Assert.Equal(target, Game.All("BossLaser(Clone)").Single().transform.position);
-            Assert.Equal(1, player.lives);
+            Assert.Equal(--lives, player.lives);
             RunTo(pattern.startTime + pattern.laserBeamDuration + 0.05f);
             Assert.Empty(Game.All("BossLaser(Clone)"));
         }
@@ -112,6 +113,8 @@ public class BossChatTests
 
         manager.AddChatMessage(new ChatMessageData("test", "Tester", "hello", 0f));
         Engine.Frame();
+        Assert.Equal(new[] { "Tester: hello" }, Chat());
+        RunTo(messages[1].startTime - 0.05f);
         Assert.Equal(new[] { "Tester: hello" }, Chat());
         RunTo(messages[1].startTime + 0.05f);
         Assert.Equal(messages[1].speaker + ": " + messages[1].message, Chat().Last());

@@ -106,10 +106,18 @@ public class EnemyTests
         Assert.Equal(origin, laser.transform.position);
         Assert.Equal(Wave.Angle(origin, player.GetPreviousPosition()), Wave.Angle(default, laser.transform.right), 1);
         Engine.Frame();
-        Assert.Equal(1, player.lives);
+        Assert.Equal(2, player.lives);
         Game.Run(straight.laserBeamDuration - 0.05f);
         Assert.True(laser != null);
         Game.Run(0.1f);
+        Assert.True(laser == null);
+
+        // An enemy killed while its beam is out takes the beam with it.
+        EnemyController enemy = Wave.Enemy(straight);
+        enemy.SetBulletPattern(straight);
+        laser = Wave.Next("Laser(Clone)", new HashSet<GameObject>()).Single();
+        enemy.TakeDamage(straight.hp);
+        Game.Run(0.05f);
         Assert.True(laser == null);
     }
 

@@ -92,10 +92,13 @@ public class PlayerTests
         Assert.Equal("HP: 3", hp.text);
         Object.Instantiate(Game.Find<EnemySpawner>().enemyVariations[0].laserBeamPrefab, ship.transform.position, Quaternion.identity);
         Game.Run(0.1f);
-        Assert.Equal(1, ship.lives);
-        Assert.Equal("HP: 1", hp.text);
+        Assert.Equal(2, ship.lives);
+        Assert.Equal("HP: 2", hp.text);
         Game.Run(ship.invincibilityDuration);
         Object.Instantiate(BulletPrefab(), ship.transform.position, Quaternion.identity);
+        Game.Run(ship.invincibilityDuration + 0.1f);
+        Assert.Equal("HP: 1", hp.text);
+        Object.Instantiate(Game.Find<EnemySpawner>().enemyVariations[0].laserBeamPrefab, ship.transform.position, Quaternion.identity);
         Engine.Frame();
         Assert.Equal(0, ship.lives);
         Engine.Frame();

@@ -221,6 +221,8 @@ namespace UnityEngine
             Step(r);
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner) => routines.Where(r => r.owner == owner).ToList().ForEach(r => r.stack.Clear());
+
         // Runs to the next yield: null waits a frame, WaitForSeconds that much time, an IEnumerator runs nested.
         private static void Step(Routine r)
         {

@@ -37,7 +37,14 @@ namespace UnityEngine
             return copy;
         }
 
-        public static void Destroy(Object obj, float t = 0f) => Engine.Destroy((GameObject)obj, t);
+        // Destroying nothing does nothing.
+        public static void Destroy(Object obj, float t = 0f)
+        {
+            if (obj != null)
+            {
+                Engine.Destroy((GameObject)obj, t);
+            }
+        }
 
         public static T FindObjectOfType<T>() where T : class => Engine.Live<T>().FirstOrDefault();
 
@@ -144,6 +151,8 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
+
         // Unity's messages are found by name, private ones included.
         internal void Send(string message, params object[] args)
         {
@@ -153,10 +162,6 @@ namespace UnityEngine
             }
             method?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
-    }
-
-    public class ScriptableObject : Object
-    {
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -14,7 +14,8 @@ public class ChatMessageManager : MonoBehaviour
     {
         chatMessages.Add(chatMessage); // チャットメッセージリストに追加
 
-        // リスト更新後にコルーチンを開始
+        // リスト更新後にコルーチンを開始し直す
+        chatSystem.StopAllCoroutines();
         chatSystem.StartCoroutine(chatSystem.UpdateChatDisplayCoroutine());
     }
 

@@ -324,5 +324,10 @@ public class EnemyController : MonoBehaviour
         }
     }
 
+    // 敵が消えたらレーザービームも消す
+    private void OnDestroy()
+    {
+        Destroy(laserBeamInstance);
+    }
 
 }

@@ -128,7 +128,7 @@ public class Player : MonoBehaviour
         }
         if (collision.CompareTag("LaserBeam") && !isInvincible)
         {
-            lives = 1;
+            lives--;
             Debug.Log(lives);
 
             if (lives <= 0)
