@@ -88,9 +88,10 @@ public class PlayerTests
         Game.Start("GameEasyScene");
         Player ship = Ship();
         var hp = Game.Find<UIManager>().hpText;
+        GameObject laserBeam = Game.Find<EnemySpawner>().enemyVariations[0].laserBeamPrefab;
         Engine.Frame();
         Assert.Equal("HP: 3", hp.text);
-        Object.Instantiate(Game.Find<EnemySpawner>().enemyVariations[0].laserBeamPrefab, ship.transform.position, Quaternion.identity);
+        Object.Instantiate(laserBeam, ship.transform.position, Quaternion.identity);
         Game.Run(0.1f);
         Assert.Equal(2, ship.lives);
         Assert.Equal("HP: 2", hp.text);
@@ -98,7 +99,7 @@ public class PlayerTests
         Object.Instantiate(BulletPrefab(), ship.transform.position, Quaternion.identity);
         Game.Run(ship.invincibilityDuration + 0.1f);
         Assert.Equal("HP: 1", hp.text);
-        Object.Instantiate(Game.Find<EnemySpawner>().enemyVariations[0].laserBeamPrefab, ship.transform.position, Quaternion.identity);
+        Object.Instantiate(laserBeam, ship.transform.position, Quaternion.identity);
         Engine.Frame();
         Assert.Equal(0, ship.lives);
         Engine.Frame();
