@@ -24,9 +24,6 @@ public class BossController : MonoBehaviour
     // ボスの行動パターンを更新
     void Update()
     {
-        // ボスの現在のパターンを取得
-        BossVariation currentPattern = GetCurrentPattern();
-
         // 現在の時間を取得
         float currentTime = Time.timeSinceLevelLoad;
 
